@@ -570,7 +570,7 @@ namespace SlightlyFasterInteractables
             On.EntityStates.GlobalSkills.LunarDetonator.Detonate.OnEnter += (orig, Self) =>
             {
                 orig(Self);
-                Util.PlaySound("Play_item_proc_dagger_impact", Self.outer.gameObject);
+                RoR2.Util.PlaySound("Play_item_proc_dagger_impact", Self.outer.gameObject);
             };
             if (DummyModelViewer.Value)
             {

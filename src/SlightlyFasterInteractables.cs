@@ -1914,11 +1914,11 @@ namespace SlightlyFasterInteractables
             {
                 Resources.Load<GameObject>("Prefabs/networkedobjects/brokendrones/EmergencyDroneBroken").AddComponent<PingInfoProvider>().pingIconOverride = DroneEmergencyIcon;
             }
-            // With Emergency off but Main on, the emergency drone gets the healing drone icon,
-            // after Main has already given it its own icon.
+            // With Emergency off but Main on, the emergency drone gets the healing drone icon in
+            // place of the one Main has already given it.
             if (!DronesEmergencyEnable.Value && DronesMainEnabled.Value)
             {
-                Resources.Load<GameObject>("Prefabs/networkedobjects/brokendrones/EmergencyDroneBroken").AddComponent<PingInfoProvider>().pingIconOverride = DroneHealIcon;
+                Resources.Load<GameObject>("Prefabs/networkedobjects/brokendrones/EmergencyDroneBroken").GetComponent<PingInfoProvider>().pingIconOverride = DroneHealIcon;
             }
             if (DronesMegaEnabled.Value)
             {

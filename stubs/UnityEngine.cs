@@ -81,7 +81,7 @@ namespace UnityEngine
             }
             if (obj is GameObject go)
             {
-                foreach (var t in go.transform.Descendants())
+                foreach (var t in new[] { go.transform }.Concat(go.transform.Descendants()))
                 {
                     t.gameObject.destroyed = true;
                     live.Remove(t.gameObject);

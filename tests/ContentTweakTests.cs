@@ -13,7 +13,7 @@ namespace SlightlyFasterInteractables.Tests
 {
     // Jobs 7-11, 31-33, 35-37: printer models, names, prices, keys, microbots, pearls, scavs,
     // drone, sound.
-    public class Issue7JobsTests
+    public class ContentTweakTests
     {
         static readonly string[] Printers = { "Duplicator", "DuplicatorLarge", "DuplicatorMilitary", "DuplicatorWild" };
 

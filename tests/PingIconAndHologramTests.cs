@@ -13,7 +13,7 @@ using P = SlightlyFasterInteractables.SlightlyFasterInteractables;
 namespace SlightlyFasterInteractables.Tests
 {
     // Jobs 4-6 and 34: ping icons, scene ping icons, the Void cell indicator, holograms.
-    public class Issue4JobsTests
+    public class PingIconAndHologramTests
     {
         // The icon the game reads: the first PingInfoProvider's; null when there is none.
         static Sprite Icon(GameObject g) => g.GetComponents<PingInfoProvider>().FirstOrDefault()?.pingIconOverride;

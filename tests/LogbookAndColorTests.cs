@@ -11,7 +11,7 @@ namespace SlightlyFasterInteractables.Tests
 {
     // Jobs 12, 13, 14, 29 and 30: logbook entries, model viewer, minion icons, colour changer and
     // yellow elite icons, from Awake, the logbook build or the first run start.
-    public class Issue6JobsTests
+    public class LogbookAndColorTests
     {
         const string Yellow = "[Misc Color Changer]\nYellow Elite Equip = true\n";
         const string Lunar = "[Misc Color Changer]\nYellow Elite Equip for (Perfected Elite Equip) (Both) = true\n";

@@ -851,18 +851,18 @@ namespace SlightlyFasterInteractables
                 R2API.CustomBuff FakeHellFireBuff = new R2API.CustomBuff(FakeHellFire);
                 BuffAPI.Add(FakeHellFireBuff);
             }
-            // The field colour is the fallback. Any string other than "Disabled" that fails to
-            // parse still overwrites it.
+            // The field colour is the fallback, kept when a string other than "Disabled" fails to
+            // parse.
             if (PlayerBurnColor.Value != "Disabled")
             {
                 Color FireColor = new Color(0.931f, 0.372f, 0.188f, 1);
-                ColorUtility.TryParseHtmlString(PlayerBurnColor.Value, out FireColor);
+                if (ColorUtility.TryParseHtmlString(PlayerBurnColor.Value, out Color ParsedColor)) FireColor = ParsedColor;
                 FireIcon.buffColor = FireColor;
             }
             if (EnemyPercentColor.Value != "Disabled")
             {
                 Color FireColor = new Color(0.931f, 0.372f, 0.188f, 1);
-                ColorUtility.TryParseHtmlString(EnemyPercentColor.Value, out FireColor);
+                if (ColorUtility.TryParseHtmlString(EnemyPercentColor.Value, out Color ParsedColor)) FireColor = ParsedColor;
                 FakePercentBurn = ScriptableObject.CreateInstance<BuffDef>();
                 FakePercentBurn.iconSprite = FireIcon.iconSprite;
                 FakePercentBurn.buffColor = FireColor;
@@ -1582,13 +1582,12 @@ namespace SlightlyFasterInteractables
                 Color ColorLunarCoin = ColorCatalog.GetColor(ColorCatalog.ColorIndex.LunarItem);
                 GameObject LunarDropletCache = PickupCatalog.GetPickupDef(PickupCatalog.FindPickupIndex("ItemIndex.LunarDagger")).dropletDisplayPrefab;
                 GameObject YellowDropletCache = PickupCatalog.GetPickupDef(PickupCatalog.FindPickupIndex("ItemIndex.Knurl")).dropletDisplayPrefab;
-                // A TryParseHtmlString that fails still writes its out value, so the fallback
-                // colours set above are overwritten. The config strings need a leading '#' to
-                // parse.
-                ColorUtility.TryParseHtmlString(FakeBlueEquipColor.Value, out ColorBlueEquip);
-                ColorUtility.TryParseHtmlString(FakeYellowEquipColor.Value, out ColorYellowEquip);
-                ColorUtility.TryParseHtmlString(FakeBlueYellowEquipColor.Value, out ColorBlueYellowEquip);
-                ColorUtility.TryParseHtmlString(FakeLunarCoinColor.Value, out ColorLunarCoin);
+                // A config string that fails to parse (it needs a leading '#') keeps the fallback
+                // colour set above.
+                if (ColorUtility.TryParseHtmlString(FakeBlueEquipColor.Value, out Color ParsedBlueEquip)) ColorBlueEquip = ParsedBlueEquip;
+                if (ColorUtility.TryParseHtmlString(FakeYellowEquipColor.Value, out Color ParsedYellowEquip)) ColorYellowEquip = ParsedYellowEquip;
+                if (ColorUtility.TryParseHtmlString(FakeBlueYellowEquipColor.Value, out Color ParsedBlueYellowEquip)) ColorBlueYellowEquip = ParsedBlueYellowEquip;
+                if (ColorUtility.TryParseHtmlString(FakeLunarCoinColor.Value, out Color ParsedLunarCoin)) ColorLunarCoin = ParsedLunarCoin;
                 PickupCatalog.GetPickupDef(PickupCatalog.FindPickupIndex("LunarCoin.Coin0")).baseColor = ColorLunarCoin; //Changing the Lunar Coin Cost Color
                 int num = EquipmentCatalog.equipmentCount;
                 for (int k = 0; k < num; k++)
@@ -2050,13 +2049,18 @@ namespace SlightlyFasterInteractables
         #endregion
 
 
+        private GameObject LockboxHPivot;
+
         public void RustyLockboxMethod(On.RoR2.SceneDirector.orig_Awake orig, SceneDirector self)
         {
-            // A new pivot is parented to the shared Lockbox prefab on every scene Awake, so pivots
-            // build up as children. Only the newest one is used by the projector.
-            GameObject LockboxHPivot = new GameObject("LockboxHoloPivot");
-            LockboxHPivot.transform.localPosition = new Vector3(0, 2, 0);
-            LockboxHPivot.transform.SetParent(GLockbox.transform, false);
+            // The pivot is parented to the shared Lockbox prefab, so a scene Awake makes it only
+            // when there is none yet (or it was destroyed).
+            if (LockboxHPivot == null)
+            {
+                LockboxHPivot = new GameObject("LockboxHoloPivot");
+                LockboxHPivot.transform.localPosition = new Vector3(0, 2, 0);
+                LockboxHPivot.transform.SetParent(GLockbox.transform, false);
+            }
             GLockbox.GetComponent<HologramProjector>().hologramPivot = LockboxHPivot.transform;
             orig(self);
         }

@@ -17,9 +17,11 @@ namespace SlightlyFasterInteractables
         // removes items from the array
         public static T[] Remove<T>(this T[] array, params T[] items)
         {
-            // Except also drops duplicates left behind: [1,1,2,3].Remove(3) gives [1,2], not
-            // [1,1,2].
-            return (array ?? Enumerable.Empty<T>()).Except(items).ToArray();
+            // Each item drops one matching entry; the rest stay, duplicates included:
+            // [1,1,2,3].Remove(3) gives [1,1,2].
+            var list = (array ?? Enumerable.Empty<T>()).ToList();
+            foreach (T item in items) list.Remove(item);
+            return list.ToArray();
         }
 
     }

@@ -157,12 +157,13 @@ namespace SlightlyFasterInteractables.Tests
                 Game.StartRun();
                 Assert.Null(DotController.dotDefs[(int)DotController.DotIndex.PercentBurn].associatedBuff);
             });
-            // Text that does not parse still overwrites the colour, with the cleared one.
+            // Text that does not parse keeps the fallback burn colour.
             Fresh.Run(() =>
             {
                 Game.Load(Tweaks("Color used for Player/Item Inflicted Burns = red\nColor used for Enemy Inflicted Burns/Percent Burns = CA3526"));
-                Assert.Equal(new Color32(0, 0, 0, 0), Colour(Asset("OnFire")));
-                Assert.Equal(new Color32(0, 0, 0, 0), Colour(Buff("visual_EnemyBurn")));
+                Color32 fallback = new Color(0.931f, 0.372f, 0.188f, 1);
+                Assert.Equal(fallback, Colour(Asset("OnFire")));
+                Assert.Equal(fallback, Colour(Buff("visual_EnemyBurn")));
             });
         }
 

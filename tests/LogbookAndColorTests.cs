@@ -161,7 +161,7 @@ namespace SlightlyFasterInteractables.Tests
         });
 
         [Fact]
-        public void ColorChangerFollowsTheYellowLunarAndDropletOptionsAndClearsAColorThatDoesNotParse()
+        public void ColorChangerFollowsTheYellowLunarAndDropletOptionsAndKeepsTheVanillaColorForOneThatDoesNotParse()
         {
             Fresh.Run(() =>
             {
@@ -182,7 +182,7 @@ namespace SlightlyFasterInteractables.Tests
             Fresh.Run(() =>
             {
                 FirstRunWithColors("Update Orb Droplet Color = false\nLunar Coin Color = C6ADFA\n" + Yellow);
-                Assert.Equal("#00000000", Hex(Pickup("LunarCoin.Coin0").baseColor));
+                Assert.Equal("#307FFFFF", Hex(Pickup("LunarCoin.Coin0").baseColor));
                 Assert.All(new[] { "AffixRed", "AffixLunar", "CrippleWard", "BossEquipment" }, e => Assert.EndsWith(" EquipmentIndex." + e, Shown(e)));
             });
         }

@@ -11,8 +11,11 @@ namespace SlightlyFasterInteractables.Tests
         public void PearlsLeaveDtPearlsDuringEachRunAndComeBackAfter() => Fresh.Run(() =>
         {
             var dtPearls = Resources.Load<ExplicitPickupDropTable>("droptables/dtPearls");
+            // A repeated entry of another pickup keeps both copies.
+            var other = new ExplicitPickupDropTable.Entry { pickupName = "ItemIndex.Bear", pickupWeight = 1f };
             dtPearls.entries = new[]
             {
+                other, other,
                 new ExplicitPickupDropTable.Entry { pickupName = "ItemIndex.Pearl", pickupWeight = 0.8f },
                 new ExplicitPickupDropTable.Entry { pickupName = "ItemIndex.ShinyPearl", pickupWeight = 0.2f },
             };
@@ -20,9 +23,9 @@ namespace SlightlyFasterInteractables.Tests
             for (int i = 0; i < 2; i++)
             {
                 var run = Game.StartRun();
-                Assert.Empty(dtPearls.entries);
+                Assert.Equal(new[] { other, other }, dtPearls.entries);
                 Object.Destroy(run.gameObject);
-                Assert.Equal(new[] { "ItemIndex.Pearl", "ItemIndex.ShinyPearl" }, dtPearls.entries.Select(e => e.pickupName));
+                Assert.Equal(new[] { "ItemIndex.Bear", "ItemIndex.Bear", "ItemIndex.Pearl", "ItemIndex.ShinyPearl" }, dtPearls.entries.Select(e => e.pickupName));
             }
         });
     }

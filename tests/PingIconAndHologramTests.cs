@@ -287,7 +287,7 @@ namespace SlightlyFasterInteractables.Tests
         }
 
         [Fact]
-        public void CleansingPoolHologramMovesTwoChildrenAndEachSceneGivesTheLockboxANewPivot() => Fresh.Run(() =>
+        public void CleansingPoolHologramMovesTwoChildrenAndTheLockboxKeepsOnePivotOverScenes() => Fresh.Run(() =>
         {
             var pool = Resources.Load<GameObject>("Prefabs/networkedobjects/shrines/ShrineCleanse");
             for (int i = 0; i < 3; i++) new GameObject("Part" + i).transform.SetParent(pool.transform, false);
@@ -304,9 +304,8 @@ namespace SlightlyFasterInteractables.Tests
             {
                 new GameObject("SceneDirector").AddComponent<SceneDirector>();
                 var pivots = lockbox.transform.Cast<Transform>().Where(t => t.name == "LockboxHoloPivot").ToList();
-                Assert.Equal(scene, pivots.Count);
-                Assert.Equal(new Vector3(0f, 2f, 0f), pivots.Last().localPosition);
-                Assert.Equal(pivots.Last(), lockbox.GetComponents<HologramProjector>().Single().hologramPivot);
+                Assert.Equal(new Vector3(0f, 2f, 0f), pivots.Single().localPosition);
+                Assert.Equal(pivots.Single(), lockbox.GetComponents<HologramProjector>().Single().hologramPivot);
             }
         });
     }

@@ -418,13 +418,13 @@ namespace SlightlyFasterInteractables
             }
             if (UntieredCaptainConfig.Value)
             {
-                Texture2D BuffFeatherBMP = new Texture2D(128, 128, TextureFormat.DXT5, false);
-                ImageConversion.LoadImage(BuffFeatherBMP, Properties.Resources.texItemUntieredCaptain, false);
-                BuffFeatherBMP.filterMode = FilterMode.Point;
-                Sprite FakeFeatherIcon = Sprite.Create(BuffFeatherBMP, rec128, half);
+                Texture2D UntieredCaptainBmp = new Texture2D(128, 128, TextureFormat.DXT5, false);
+                ImageConversion.LoadImage(UntieredCaptainBmp, Properties.Resources.texItemUntieredCaptain, false);
+                UntieredCaptainBmp.filterMode = FilterMode.Point;
+                Sprite UntieredCaptainIcon = Sprite.Create(UntieredCaptainBmp, rec128, half);
                 ItemDef DefenseMicrobotDef = Resources.Load<ItemDef>("itemdefs/CaptainDefenseMatrix");
                 DefenseMicrobotDef.tier = ItemTier.NoTier;
-                DefenseMicrobotDef.pickupIconSprite = FakeFeatherIcon;
+                DefenseMicrobotDef.pickupIconSprite = UntieredCaptainIcon;
             }
 
             //Other Stuff-------------
@@ -641,59 +641,59 @@ namespace SlightlyFasterInteractables
 
         public static void ModelViewer()
         {
-            Texture2D BuffFeatherBMP = new Texture2D(256, 256, TextureFormat.RGBA32, false);
-            ImageConversion.LoadImage(BuffFeatherBMP, Properties.Resources.autogen_ArchWispBody, false);
-            BuffFeatherBMP.filterMode = FilterMode.Point;
-            Texture2D BuffFeatherBM = new Texture2D(256, 256, TextureFormat.RGBA32, false);
-            ImageConversion.LoadImage(BuffFeatherBM, Properties.Resources.autogen_AncientWispBody, false);
-            BuffFeatherBM.filterMode = FilterMode.Point;
-            Texture2D BuffFeatherB = new Texture2D(256, 256, TextureFormat.RGBA32, false);
-            ImageConversion.LoadImage(BuffFeatherB, Properties.Resources.autogen_HANDBody, false);
-            BuffFeatherB.filterMode = FilterMode.Point;
-            Texture2D BuffB = new Texture2D(256, 256, TextureFormat.RGBA32, false);
-            ImageConversion.LoadImage(BuffB, Properties.Resources.a_texBodyOldBanditIcon, false);
-            BuffB.filterMode = FilterMode.Point;
-            Resources.Load<GameObject>("prefabs/characterbodies/ArchWispBody").GetComponent<CharacterBody>().portraitIcon = BuffFeatherBMP;
-            Resources.Load<GameObject>("prefabs/characterbodies/AncientWispBody").GetComponent<CharacterBody>().portraitIcon = BuffFeatherBM;
-            Resources.Load<GameObject>("prefabs/characterbodies/HANDBody").GetComponent<CharacterBody>().portraitIcon = BuffFeatherB;
-            Resources.Load<GameObject>("prefabs/characterbodies/BanditBody").GetComponent<CharacterBody>().portraitIcon = BuffB;
+            Texture2D ArchWispIcon = new Texture2D(256, 256, TextureFormat.RGBA32, false);
+            ImageConversion.LoadImage(ArchWispIcon, Properties.Resources.autogen_ArchWispBody, false);
+            ArchWispIcon.filterMode = FilterMode.Point;
+            Texture2D AncientWispIcon = new Texture2D(256, 256, TextureFormat.RGBA32, false);
+            ImageConversion.LoadImage(AncientWispIcon, Properties.Resources.autogen_AncientWispBody, false);
+            AncientWispIcon.filterMode = FilterMode.Point;
+            Texture2D HANDIcon = new Texture2D(256, 256, TextureFormat.RGBA32, false);
+            ImageConversion.LoadImage(HANDIcon, Properties.Resources.autogen_HANDBody, false);
+            HANDIcon.filterMode = FilterMode.Point;
+            Texture2D BanditIcon = new Texture2D(256, 256, TextureFormat.RGBA32, false);
+            ImageConversion.LoadImage(BanditIcon, Properties.Resources.a_texBodyOldBanditIcon, false);
+            BanditIcon.filterMode = FilterMode.Point;
+            Resources.Load<GameObject>("prefabs/characterbodies/ArchWispBody").GetComponent<CharacterBody>().portraitIcon = ArchWispIcon;
+            Resources.Load<GameObject>("prefabs/characterbodies/AncientWispBody").GetComponent<CharacterBody>().portraitIcon = AncientWispIcon;
+            Resources.Load<GameObject>("prefabs/characterbodies/HANDBody").GetComponent<CharacterBody>().portraitIcon = HANDIcon;
+            Resources.Load<GameObject>("prefabs/characterbodies/BanditBody").GetComponent<CharacterBody>().portraitIcon = BanditIcon;
 
-            UnlockableDef BibleUnlock = Resources.Load<GameObject>("prefabs/characterbodies/BeetleBody").GetComponent<DeathRewards>().logUnlockableDef;
-            Resources.Load<GameObject>("prefabs/characterbodies/RoboBallRedBuddyBody").AddComponent<DeathRewards>().logUnlockableDef = BibleUnlock;
-            Resources.Load<GameObject>("prefabs/characterbodies/RoboBallGreenBuddyBody").AddComponent<DeathRewards>().logUnlockableDef = BibleUnlock;
-            Resources.Load<GameObject>("prefabs/characterbodies/EngiTurretBody").AddComponent<DeathRewards>().logUnlockableDef = BibleUnlock;
-            Resources.Load<GameObject>("prefabs/characterbodies/EngiWalkerTurretBody").AddComponent<DeathRewards>().logUnlockableDef = BibleUnlock;
+            UnlockableDef BeetleLogUnlock = Resources.Load<GameObject>("prefabs/characterbodies/BeetleBody").GetComponent<DeathRewards>().logUnlockableDef;
+            Resources.Load<GameObject>("prefabs/characterbodies/RoboBallRedBuddyBody").AddComponent<DeathRewards>().logUnlockableDef = BeetleLogUnlock;
+            Resources.Load<GameObject>("prefabs/characterbodies/RoboBallGreenBuddyBody").AddComponent<DeathRewards>().logUnlockableDef = BeetleLogUnlock;
+            Resources.Load<GameObject>("prefabs/characterbodies/EngiTurretBody").AddComponent<DeathRewards>().logUnlockableDef = BeetleLogUnlock;
+            Resources.Load<GameObject>("prefabs/characterbodies/EngiWalkerTurretBody").AddComponent<DeathRewards>().logUnlockableDef = BeetleLogUnlock;
 
-            Resources.Load<GameObject>("prefabs/characterbodies/BeetleGuardAllyBody").GetComponent<DeathRewards>().logUnlockableDef = BibleUnlock;
-            Resources.Load<GameObject>("prefabs/characterbodies/ClayBody").GetComponent<DeathRewards>().logUnlockableDef = BibleUnlock;
+            Resources.Load<GameObject>("prefabs/characterbodies/BeetleGuardAllyBody").GetComponent<DeathRewards>().logUnlockableDef = BeetleLogUnlock;
+            Resources.Load<GameObject>("prefabs/characterbodies/ClayBody").GetComponent<DeathRewards>().logUnlockableDef = BeetleLogUnlock;
 
             //Wisps
-            Resources.Load<GameObject>("prefabs/characterbodies/ArchWispBody").GetComponent<DeathRewards>().logUnlockableDef = BibleUnlock;
-            Resources.Load<GameObject>("prefabs/characterbodies/AncientWispBody").GetComponent<DeathRewards>().logUnlockableDef = BibleUnlock;
+            Resources.Load<GameObject>("prefabs/characterbodies/ArchWispBody").GetComponent<DeathRewards>().logUnlockableDef = BeetleLogUnlock;
+            Resources.Load<GameObject>("prefabs/characterbodies/AncientWispBody").GetComponent<DeathRewards>().logUnlockableDef = BeetleLogUnlock;
             //Bros
-            Resources.Load<GameObject>("prefabs/characterbodies/BrotherGlassBody").GetComponent<DeathRewards>().logUnlockableDef = BibleUnlock;
-            Resources.Load<GameObject>("prefabs/characterbodies/BrotherHurtBody").GetComponent<DeathRewards>().logUnlockableDef = BibleUnlock;
-            Resources.Load<GameObject>("prefabs/characterbodies/ParentPodBody").GetComponent<DeathRewards>().logUnlockableDef = BibleUnlock;
+            Resources.Load<GameObject>("prefabs/characterbodies/BrotherGlassBody").GetComponent<DeathRewards>().logUnlockableDef = BeetleLogUnlock;
+            Resources.Load<GameObject>("prefabs/characterbodies/BrotherHurtBody").GetComponent<DeathRewards>().logUnlockableDef = BeetleLogUnlock;
+            Resources.Load<GameObject>("prefabs/characterbodies/ParentPodBody").GetComponent<DeathRewards>().logUnlockableDef = BeetleLogUnlock;
 
-            Resources.Load<GameObject>("prefabs/characterbodies/SquidTurretBody").AddComponent<DeathRewards>().logUnlockableDef = BibleUnlock;
-            Resources.Load<GameObject>("prefabs/characterbodies/AltarSkeletonBody").AddComponent<DeathRewards>().logUnlockableDef = BibleUnlock; ;
-            Resources.Load<GameObject>("prefabs/characterbodies/ArtifactShellBody").AddComponent<DeathRewards>().logUnlockableDef = BibleUnlock;
-            Resources.Load<GameObject>("prefabs/characterbodies/ExplosivePotDestructibleBody").AddComponent<DeathRewards>().logUnlockableDef = BibleUnlock;
-            Resources.Load<GameObject>("prefabs/characterbodies/FusionCellDestructibleBody").AddComponent<DeathRewards>().logUnlockableDef = BibleUnlock; ;
-            Resources.Load<GameObject>("prefabs/characterbodies/BanditBody").AddComponent<DeathRewards>().logUnlockableDef = BibleUnlock;
-            Resources.Load<GameObject>("prefabs/characterbodies/WispSoulBody").GetComponent<DeathRewards>().logUnlockableDef = BibleUnlock;
-            Resources.Load<GameObject>("prefabs/characterbodies/HANDBody").AddComponent<DeathRewards>().logUnlockableDef = BibleUnlock;
+            Resources.Load<GameObject>("prefabs/characterbodies/SquidTurretBody").AddComponent<DeathRewards>().logUnlockableDef = BeetleLogUnlock;
+            Resources.Load<GameObject>("prefabs/characterbodies/AltarSkeletonBody").AddComponent<DeathRewards>().logUnlockableDef = BeetleLogUnlock; ;
+            Resources.Load<GameObject>("prefabs/characterbodies/ArtifactShellBody").AddComponent<DeathRewards>().logUnlockableDef = BeetleLogUnlock;
+            Resources.Load<GameObject>("prefabs/characterbodies/ExplosivePotDestructibleBody").AddComponent<DeathRewards>().logUnlockableDef = BeetleLogUnlock;
+            Resources.Load<GameObject>("prefabs/characterbodies/FusionCellDestructibleBody").AddComponent<DeathRewards>().logUnlockableDef = BeetleLogUnlock; ;
+            Resources.Load<GameObject>("prefabs/characterbodies/BanditBody").AddComponent<DeathRewards>().logUnlockableDef = BeetleLogUnlock;
+            Resources.Load<GameObject>("prefabs/characterbodies/WispSoulBody").GetComponent<DeathRewards>().logUnlockableDef = BeetleLogUnlock;
+            Resources.Load<GameObject>("prefabs/characterbodies/HANDBody").AddComponent<DeathRewards>().logUnlockableDef = BeetleLogUnlock;
 
             //Drones
-            Resources.Load<GameObject>("prefabs/characterbodies/BackupDroneBody").AddComponent<DeathRewards>().logUnlockableDef = BibleUnlock;
-            Resources.Load<GameObject>("prefabs/characterbodies/EmergencyDroneBody").AddComponent<DeathRewards>().logUnlockableDef = BibleUnlock;
-            Resources.Load<GameObject>("prefabs/characterbodies/Drone2Body").AddComponent<DeathRewards>().logUnlockableDef = BibleUnlock;
-            Resources.Load<GameObject>("prefabs/characterbodies/Drone1Body").AddComponent<DeathRewards>().logUnlockableDef = BibleUnlock;
-            Resources.Load<GameObject>("prefabs/characterbodies/FlameDroneBody").AddComponent<DeathRewards>().logUnlockableDef = BibleUnlock;
-            Resources.Load<GameObject>("prefabs/characterbodies/MegaDroneBody").AddComponent<DeathRewards>().logUnlockableDef = BibleUnlock;
-            Resources.Load<GameObject>("prefabs/characterbodies/MissileDroneBody").AddComponent<DeathRewards>().logUnlockableDef = BibleUnlock;
-            Resources.Load<GameObject>("prefabs/characterbodies/EquipmentDroneBody").AddComponent<DeathRewards>().logUnlockableDef = BibleUnlock;
-            Resources.Load<GameObject>("prefabs/characterbodies/Turret1Body").AddComponent<DeathRewards>().logUnlockableDef = BibleUnlock;
+            Resources.Load<GameObject>("prefabs/characterbodies/BackupDroneBody").AddComponent<DeathRewards>().logUnlockableDef = BeetleLogUnlock;
+            Resources.Load<GameObject>("prefabs/characterbodies/EmergencyDroneBody").AddComponent<DeathRewards>().logUnlockableDef = BeetleLogUnlock;
+            Resources.Load<GameObject>("prefabs/characterbodies/Drone2Body").AddComponent<DeathRewards>().logUnlockableDef = BeetleLogUnlock;
+            Resources.Load<GameObject>("prefabs/characterbodies/Drone1Body").AddComponent<DeathRewards>().logUnlockableDef = BeetleLogUnlock;
+            Resources.Load<GameObject>("prefabs/characterbodies/FlameDroneBody").AddComponent<DeathRewards>().logUnlockableDef = BeetleLogUnlock;
+            Resources.Load<GameObject>("prefabs/characterbodies/MegaDroneBody").AddComponent<DeathRewards>().logUnlockableDef = BeetleLogUnlock;
+            Resources.Load<GameObject>("prefabs/characterbodies/MissileDroneBody").AddComponent<DeathRewards>().logUnlockableDef = BeetleLogUnlock;
+            Resources.Load<GameObject>("prefabs/characterbodies/EquipmentDroneBody").AddComponent<DeathRewards>().logUnlockableDef = BeetleLogUnlock;
+            Resources.Load<GameObject>("prefabs/characterbodies/Turret1Body").AddComponent<DeathRewards>().logUnlockableDef = BeetleLogUnlock;
         }
 
         //Logbook edits
@@ -733,15 +733,15 @@ namespace SlightlyFasterInteractables
             }
             if (MoreLogEntries.Value)
             {
-                UnlockableDef SaplingUnlock = Resources.Load<GameObject>("prefabs/characterbodies/BrotherBody").GetComponent<DeathRewards>().logUnlockableDef;
+                UnlockableDef BrotherLogUnlock = Resources.Load<GameObject>("prefabs/characterbodies/BrotherBody").GetComponent<DeathRewards>().logUnlockableDef;
                 UnlockableDef BounceUnlock = Resources.Load<UnlockableDef>("unlockabledefs/Items.BounceNearby");
                 //Twisted Scav
                 Resources.Load<GameObject>("prefabs/characterbodies/ScavLunar3Body").GetComponent<CharacterBody>().baseNameToken = "SCAVLUNAR_BODY_SUBTITLE";
-                Resources.Load<GameObject>("prefabs/characterbodies/ScavLunar3Body").GetComponent<DeathRewards>().logUnlockableDef = SaplingUnlock;
+                Resources.Load<GameObject>("prefabs/characterbodies/ScavLunar3Body").GetComponent<DeathRewards>().logUnlockableDef = BrotherLogUnlock;
                 //Newt
-                Resources.Load<GameObject>("prefabs/characterbodies/ShopkeeperBody").GetComponent<DeathRewards>().logUnlockableDef = SaplingUnlock;
+                Resources.Load<GameObject>("prefabs/characterbodies/ShopkeeperBody").GetComponent<DeathRewards>().logUnlockableDef = BrotherLogUnlock;
                 //Urchin Turret
-                Resources.Load<GameObject>("prefabs/characterbodies/UrchinTurretBody").AddComponent<DeathRewards>().logUnlockableDef = SaplingUnlock;
+                Resources.Load<GameObject>("prefabs/characterbodies/UrchinTurretBody").AddComponent<DeathRewards>().logUnlockableDef = BrotherLogUnlock;
                 //Volatile Battery
                 Resources.Load<EquipmentDef>("equipmentdefs/QuestVolatileBattery").canDrop = true;
             }
@@ -945,8 +945,8 @@ namespace SlightlyFasterInteractables
                     {
                         // Duration grows with the Strides count. For example, 3 stacks mean 3 ×
                         // baseDuration.
-                        var num1 = EntityStates.GhostUtilitySkillState.baseDuration * self.outer.GetComponentInParent<CharacterBody>().inventory.GetItemCount(RoR2.RoR2Content.Items.LunarUtilityReplacement);
-                        self.outer.GetComponentInParent<CharacterBody>().AddTimedBuff(FakeStrides, num1);
+                        var StridesDuration = EntityStates.GhostUtilitySkillState.baseDuration * self.outer.GetComponentInParent<CharacterBody>().inventory.GetItemCount(RoR2.RoR2Content.Items.LunarUtilityReplacement);
+                        self.outer.GetComponentInParent<CharacterBody>().AddTimedBuff(FakeStrides, StridesDuration);
                     }
                 };
                 On.EntityStates.GhostUtilitySkillState.OnExit += (orig, self) =>
@@ -963,17 +963,17 @@ namespace SlightlyFasterInteractables
 
             if (RoseBuckleVisual.Value)
             {
-                Texture2D BadgerBmpHa = new Texture2D(128, 128, TextureFormat.DXT5, false);
-                ImageConversion.LoadImage(BadgerBmpHa, Properties.Resources.texBuffBodyArmor, false);
-                BadgerBmpHa.filterMode = FilterMode.Point;
-                Sprite BetterBand = Sprite.Create(BadgerBmpHa, rec128, half);
-                Texture2D BandOnBmpHa = new Texture2D(128, 128, TextureFormat.DXT5, false);
-                ImageConversion.LoadImage(BandOnBmpHa, Properties.Resources.texBuffRoundShieldBuff, false);
-                BandOnBmpHa.filterMode = FilterMode.Point;
-                Sprite BetterBandOn = Sprite.Create(BandOnBmpHa, rec128, half);
+                Texture2D RoseBuckleBmp = new Texture2D(128, 128, TextureFormat.DXT5, false);
+                ImageConversion.LoadImage(RoseBuckleBmp, Properties.Resources.texBuffBodyArmor, false);
+                RoseBuckleBmp.filterMode = FilterMode.Point;
+                Sprite RoseBuckleSprite = Sprite.Create(RoseBuckleBmp, rec128, half);
+                Texture2D RoundShieldBmp = new Texture2D(128, 128, TextureFormat.DXT5, false);
+                ImageConversion.LoadImage(RoundShieldBmp, Properties.Resources.texBuffRoundShieldBuff, false);
+                RoundShieldBmp.filterMode = FilterMode.Point;
+                Sprite RoundShieldSprite = Sprite.Create(RoundShieldBmp, rec128, half);
 
                 FakeRoseBuckle = ScriptableObject.CreateInstance<BuffDef>();
-                FakeRoseBuckle.iconSprite = BetterBand;
+                FakeRoseBuckle.iconSprite = RoseBuckleSprite;
                 FakeRoseBuckle.buffColor = new Color32(251, 199, 38, 255);
                 FakeRoseBuckle.name = "visual_SprintArmor";
                 FakeRoseBuckle.isDebuff = false;
@@ -1240,12 +1240,12 @@ namespace SlightlyFasterInteractables
             #region Volcanic Egg but with a buff icon
             if (EggVisual.Value)
             {
-                Texture2D EggBuffIcon1 = new Texture2D(128, 128, TextureFormat.DXT5, false);
-                ImageConversion.LoadImage(EggBuffIcon1, Properties.Resources.texBuffEgg, false);
-                EggBuffIcon1.filterMode = FilterMode.Point;
-                Sprite EggBuffIcon11 = Sprite.Create(EggBuffIcon1, rec128, half);
+                Texture2D EggBmp = new Texture2D(128, 128, TextureFormat.DXT5, false);
+                ImageConversion.LoadImage(EggBmp, Properties.Resources.texBuffEgg, false);
+                EggBmp.filterMode = FilterMode.Point;
+                Sprite EggSprite = Sprite.Create(EggBmp, rec128, half);
                 FakeEgg = ScriptableObject.CreateInstance<BuffDef>();
-                FakeEgg.iconSprite = EggBuffIcon11;
+                FakeEgg.iconSprite = EggSprite;
                 FakeEgg.buffColor = new Color32(255, 157, 174, 255);
                 FakeEgg.name = "visual_VolcanoEgg";
                 FakeEgg.isDebuff = false;
@@ -1527,13 +1527,13 @@ namespace SlightlyFasterInteractables
         }
 
         #region Buffvisual
-        public static void StupidHeadStomper(On.EntityStates.Headstompers.BaseHeadstompersState.orig_OnEnter orig, EntityStates.Headstompers.BaseHeadstompersState self2)
+        public static void StupidHeadStomper(On.EntityStates.Headstompers.BaseHeadstompersState.orig_OnEnter orig, EntityStates.Headstompers.BaseHeadstompersState self)
         {
-            orig(self2);
+            orig(self);
             if (NetworkServer.active)
             {
-                CharacterBody characterBody = self2.outer.GetComponentInParent<CharacterBody>();
-                if (self2.ToString().Equals("EntityStates.Headstompers.HeadstompersIdle"))
+                CharacterBody characterBody = self.outer.GetComponentInParent<CharacterBody>();
+                if (self.ToString().Equals("EntityStates.Headstompers.HeadstompersIdle"))
                 {
                     // The while loop guarantees exactly one Ready stack. The buff cannot stack, so
                     // a single AddBuff already ends the loop.
@@ -1543,7 +1543,7 @@ namespace SlightlyFasterInteractables
                     };
                     characterBody.ClearTimedBuffs(FakeHeadstompOff);
                 }
-                if (self2.ToString().Equals("EntityStates.Headstompers.HeadstompersCooldown"))
+                if (self.ToString().Equals("EntityStates.Headstompers.HeadstompersCooldown"))
                 {
                     while (characterBody.GetBuffCount(FakeHeadstompOn) != 0)
                     {
@@ -2015,10 +2015,10 @@ namespace SlightlyFasterInteractables
             Resources.Load<GameObject>("Prefabs/networkedobjects/NullSafeWard").AddComponent<PingInfoProvider>().pingIconOverride = NullVentIcon;
             Resources.Load<GameObject>("Prefabs/networkedobjects/TimedChest").AddComponent<PingInfoProvider>().pingIconOverride = TimedChestIcon;
             Resources.Load<GameObject>("Prefabs/networkedobjects/HumanFan").AddComponent<PingInfoProvider>().pingIconOverride = ExclamationIcon;
-            Sprite HegSprite = Resources.Load<Sprite>("textures/miscicons/texRescueshipIcon");
-            Resources.Load<GameObject>("Prefabs/networkedobjects/QuestVolatileBatteryAttachment").AddComponent<PingInfoProvider>().pingIconOverride = HegSprite;
-            Resources.Load<GameObject>("Prefabs/networkedobjects/QuestVolatileBatteryWorldPickup").AddComponent<PingInfoProvider>().pingIconOverride = HegSprite;
-            Resources.Load<GameObject>("Prefabs/networkedobjects/SurvivorPodBatteryPanel").AddComponent<PingInfoProvider>().pingIconOverride = HegSprite;
+            Sprite RescueShipIcon = Resources.Load<Sprite>("textures/miscicons/texRescueshipIcon");
+            Resources.Load<GameObject>("Prefabs/networkedobjects/QuestVolatileBatteryAttachment").AddComponent<PingInfoProvider>().pingIconOverride = RescueShipIcon;
+            Resources.Load<GameObject>("Prefabs/networkedobjects/QuestVolatileBatteryWorldPickup").AddComponent<PingInfoProvider>().pingIconOverride = RescueShipIcon;
+            Resources.Load<GameObject>("Prefabs/networkedobjects/SurvivorPodBatteryPanel").AddComponent<PingInfoProvider>().pingIconOverride = RescueShipIcon;
             Resources.Load<GameObject>("Prefabs/networkedobjects/LogPickup").AddComponent<PingInfoProvider>().pingIconOverride = ExclamationIcon;
             Resources.Load<GameObject>("Prefabs/networkedobjects/LogPickup2").AddComponent<PingInfoProvider>().pingIconOverride = ExclamationIcon;
             #endregion

@@ -292,7 +292,7 @@ namespace SlightlyFasterInteractables
             ArtifactOutline = base.Config.Bind<bool>("Misc Color Changer", "Artifact Outline (seperate)", false, "Should Artifact Pickups in the Artifact World have a purple (Artifact Color) outline.");
             ChangeDropletColor = base.Config.Bind<bool>("Misc Color Changer", "Update Orb Droplet Color", true, "Should Lunar Equipment use the Blue Orb and Boss Equipment use the Yellow Orb\nIf turned off both will use the Orange Orb like normally");
 
-            StupidPriceChangerConfig = base.Config.Bind<bool>("Price Changer", "Enable Module", false, "If enabled the changes set in the config will apply."); ;
+            StupidPriceChangerConfig = base.Config.Bind<bool>("Price Changer", "Enable Module", false, "If enabled the changes set in the config will apply.");
             HealingShrineCost = base.Config.Bind<int>("Price Changer", "Healing Shrine Price", 25, "Vanilla is 25");
             HealingShrineMulti = base.Config.Bind<float>("Price Changer", "Healing Shrine Price Multiplier on Use", 1.5f, "Vanilla is 1.5");
             GoldShrineCost = base.Config.Bind<int>("Price Changer", "Gold Shrine Price", 200, "Vanilla is 200");
@@ -310,9 +310,7 @@ namespace SlightlyFasterInteractables
             // before Unity is asked to read it.
             if (resourceBytes == null) { throw new ArgumentNullException(nameof(resourceBytes)); }
 
-            AssetBundle assetBundle = AssetBundle.LoadFromMemory(resourceBytes);
-
-            return assetBundle;
+            return AssetBundle.LoadFromMemory(resourceBytes);
         }
 
 [Obsolete]
@@ -473,9 +471,8 @@ namespace SlightlyFasterInteractables
                 DestroyIndicator = (orig2, self2) =>
                 {
                     orig2(self2); //Actually Destroy Indicator
-                    GameObject NTP = NullTempPosIndicator;
                     Debug.Log("Destroy NullCell Indicator");
-                    UnityEngine.Object.Destroy(NTP);
+                    UnityEngine.Object.Destroy(NullTempPosIndicator);
                     On.EntityStates.Missions.Arena.NullWard.Complete.OnEnter -= DestroyIndicator;
                 };
                 On.EntityStates.Missions.Arena.NullWard.Complete.OnEnter += DestroyIndicator;
@@ -676,10 +673,10 @@ namespace SlightlyFasterInteractables
             Resources.Load<GameObject>("prefabs/characterbodies/ParentPodBody").GetComponent<DeathRewards>().logUnlockableDef = BeetleLogUnlock;
 
             Resources.Load<GameObject>("prefabs/characterbodies/SquidTurretBody").AddComponent<DeathRewards>().logUnlockableDef = BeetleLogUnlock;
-            Resources.Load<GameObject>("prefabs/characterbodies/AltarSkeletonBody").AddComponent<DeathRewards>().logUnlockableDef = BeetleLogUnlock; ;
+            Resources.Load<GameObject>("prefabs/characterbodies/AltarSkeletonBody").AddComponent<DeathRewards>().logUnlockableDef = BeetleLogUnlock;
             Resources.Load<GameObject>("prefabs/characterbodies/ArtifactShellBody").AddComponent<DeathRewards>().logUnlockableDef = BeetleLogUnlock;
             Resources.Load<GameObject>("prefabs/characterbodies/ExplosivePotDestructibleBody").AddComponent<DeathRewards>().logUnlockableDef = BeetleLogUnlock;
-            Resources.Load<GameObject>("prefabs/characterbodies/FusionCellDestructibleBody").AddComponent<DeathRewards>().logUnlockableDef = BeetleLogUnlock; ;
+            Resources.Load<GameObject>("prefabs/characterbodies/FusionCellDestructibleBody").AddComponent<DeathRewards>().logUnlockableDef = BeetleLogUnlock;
             Resources.Load<GameObject>("prefabs/characterbodies/BanditBody").AddComponent<DeathRewards>().logUnlockableDef = BeetleLogUnlock;
             Resources.Load<GameObject>("prefabs/characterbodies/WispSoulBody").GetComponent<DeathRewards>().logUnlockableDef = BeetleLogUnlock;
             Resources.Load<GameObject>("prefabs/characterbodies/HANDBody").AddComponent<DeathRewards>().logUnlockableDef = BeetleLogUnlock;
@@ -734,7 +731,6 @@ namespace SlightlyFasterInteractables
             if (MoreLogEntries.Value)
             {
                 UnlockableDef BrotherLogUnlock = Resources.Load<GameObject>("prefabs/characterbodies/BrotherBody").GetComponent<DeathRewards>().logUnlockableDef;
-                UnlockableDef BounceUnlock = Resources.Load<UnlockableDef>("unlockabledefs/Items.BounceNearby");
                 //Twisted Scav
                 Resources.Load<GameObject>("prefabs/characterbodies/ScavLunar3Body").GetComponent<CharacterBody>().baseNameToken = "SCAVLUNAR_BODY_SUBTITLE";
                 Resources.Load<GameObject>("prefabs/characterbodies/ScavLunar3Body").GetComponent<DeathRewards>().logUnlockableDef = BrotherLogUnlock;
@@ -748,13 +744,9 @@ namespace SlightlyFasterInteractables
             //Making sure we remove/add the Malachite Urchin equip-------------
 
             Resources.Load<EquipmentDef>("equipmentdefs/AffixLunar").isLunar = true;
-            var equipList = EquipmentCatalog.equipmentList;
-            // Only the length is used, as equipmentCount, to bound the index loops. The array
-            // contents are never read.
-            var EquipmentArray = new int[EquipmentCatalog.equipmentCount];
             if (MoreLogEntriesAspect.Value)
             {
-                for (int i = 0; i < EquipmentArray.Length; i++)
+                for (int i = 0; i < EquipmentCatalog.equipmentCount; i++)
                 {
                     string AssetName = EquipmentCatalog.GetEquipmentDef((EquipmentIndex)i).name;
                     if (AssetName.Contains("Affix"))
@@ -805,8 +797,7 @@ namespace SlightlyFasterInteractables
                 Resources.Load<GameObject>("prefabs/characterbodies/ShopkeeperBody").GetComponent<DeathRewards>().logUnlockableDef = SceneCatalog.GetUnlockableLogFromSceneName("bazaar");
                 Resources.Load<EquipmentDef>("equipmentdefs/QuestVolatileBattery").canDrop = false;
             }
-            equipList = EquipmentCatalog.equipmentList;
-            for (int i = 0; i < EquipmentArray.Length; i++)
+            for (int i = 0; i < EquipmentCatalog.equipmentCount; i++)
             {
                 string AssetName = EquipmentCatalog.GetEquipmentDef((EquipmentIndex)i).name;
                 if (AssetName.Contains("Affix"))
@@ -967,10 +958,6 @@ namespace SlightlyFasterInteractables
                 ImageConversion.LoadImage(RoseBuckleBmp, Properties.Resources.texBuffBodyArmor, false);
                 RoseBuckleBmp.filterMode = FilterMode.Point;
                 Sprite RoseBuckleSprite = Sprite.Create(RoseBuckleBmp, rec128, half);
-                Texture2D RoundShieldBmp = new Texture2D(128, 128, TextureFormat.DXT5, false);
-                ImageConversion.LoadImage(RoundShieldBmp, Properties.Resources.texBuffRoundShieldBuff, false);
-                RoundShieldBmp.filterMode = FilterMode.Point;
-                Sprite RoundShieldSprite = Sprite.Create(RoundShieldBmp, rec128, half);
 
                 FakeRoseBuckle = ScriptableObject.CreateInstance<BuffDef>();
                 FakeRoseBuckle.iconSprite = RoseBuckleSprite;
@@ -1034,7 +1021,7 @@ namespace SlightlyFasterInteractables
                         // expires at once.
                         for (float TempNum = 0; TempNum <= self.freezeDuration; TempNum = TempNum + 0.5f)
                         {
-                            self.outer.GetComponentInParent<CharacterBody>().AddTimedBuff(FakeFrozen, (float)TempNum);
+                            self.outer.GetComponentInParent<CharacterBody>().AddTimedBuff(FakeFrozen, TempNum);
                         }
                     }
                 };
@@ -1227,7 +1214,7 @@ namespace SlightlyFasterInteractables
                                 // when the body has shield.
                                 for (int i = 1; i <= 7; i++)
                                 {
-                                    self.body.AddTimedBuff(FakeShieldDelay, (float)i);
+                                    self.body.AddTimedBuff(FakeShieldDelay, i);
                                 }
                             }
                         }
@@ -1362,8 +1349,6 @@ namespace SlightlyFasterInteractables
             {
                 ItemTag.WorldUnique,
             };
-            ItemDisplayRule[] ItemRules = new ItemDisplayRule[1];
-            ItemRules[0] = new ItemDisplayRule { };
             var myItem = new R2API.CustomItem(UsedRustedKey, new ItemDisplayRule[]
             {
                 //None so nothing appears
@@ -1382,7 +1367,7 @@ namespace SlightlyFasterInteractables
                         // through.
                         activator.GetComponent<CharacterBody>().inventory.GiveItem(UsedRustedKey, self.cost);
                     }
-                };
+                }
 
             };
 
@@ -1540,7 +1525,7 @@ namespace SlightlyFasterInteractables
                     while (characterBody.GetBuffCount(FakeHeadstompOn) == 0)
                     {
                         characterBody.AddBuff(FakeHeadstompOn);
-                    };
+                    }
                     characterBody.ClearTimedBuffs(FakeHeadstompOff);
                 }
                 if (self.ToString().Equals("EntityStates.Headstompers.HeadstompersCooldown"))
@@ -1548,7 +1533,7 @@ namespace SlightlyFasterInteractables
                     while (characterBody.GetBuffCount(FakeHeadstompOn) != 0)
                     {
                         characterBody.RemoveBuff(FakeHeadstompOn);
-                    };
+                    }
                     // Fills stacks one second apart as a countdown. For example, 10 seconds / 2
                     // FallBoots = 5, so stacks last 5, 4, 3, 2 and 1 seconds. With zero FallBoots
                     // the division is 10/0, which is +infinity as an int-to-float result, so the
@@ -1557,7 +1542,7 @@ namespace SlightlyFasterInteractables
                     for (float TempNum = 10f / characterBody.inventory.GetItemCount(RoR2.RoR2Content.Items.FallBoots); 0f < TempNum; TempNum -= 1)
 
                     {
-                        characterBody.AddTimedBuff(FakeHeadstompOff, (float)TempNum);
+                        characterBody.AddTimedBuff(FakeHeadstompOff, TempNum);
                     }
                 }
             }

@@ -7,7 +7,7 @@ using Xunit;
 
 namespace SlightlyFasterInteractables.Tests
 {
-    // Jobs 15-28: the buff icon visuals that BuffColorChanger sets up at Awake.
+    // The buff icon visuals that BuffColorChanger sets up at Awake.
     public class BuffIconTests
     {
         static string Tweaks(string lines) => "[Misc Buff Icon Tweaks]\n" + lines;

@@ -11,7 +11,7 @@ using Object = UnityEngine.Object;
 
 namespace SlightlyFasterInteractables.Tests
 {
-    // Jobs 7-11, 31-33, 35-37: printer models, names, prices, keys, microbots, pearls, scavs,
+    // Printer models, names, prices, keys, microbots, pearls, scavs,
     // drone, sound.
     public class ContentTweakTests
     {

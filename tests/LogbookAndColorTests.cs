@@ -9,7 +9,7 @@ using Object = UnityEngine.Object;
 
 namespace SlightlyFasterInteractables.Tests
 {
-    // Jobs 12, 13, 14, 29 and 30: logbook entries, model viewer, minion icons, colour changer and
+    // Logbook entries, model viewer, minion icons, colour changer and
     // yellow elite icons, from Awake, the logbook build or the first run start.
     public class LogbookAndColorTests
     {

@@ -12,7 +12,7 @@ using P = SlightlyFasterInteractables.SlightlyFasterInteractables;
 
 namespace SlightlyFasterInteractables.Tests
 {
-    // Jobs 4-6 and 34: ping icons, scene ping icons, the Void cell indicator, holograms.
+    // Ping icons, scene ping icons, the Void cell indicator, holograms.
     public class PingIconAndHologramTests
     {
         // The icon the game reads: the first PingInfoProvider's; null when there is none.
